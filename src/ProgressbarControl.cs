@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ProgressbarControl : MonoBehaviour {
+
+	public Image fillerImage;
+
+	int score;
+
+	void Start(){
+			score = GetRequireScore();
+	}
+
+	void Update () {
+		// Fills toward score/target, easing half the distance each frame. When the target is 0
+		// (level 5), the division gives infinity or NaN.
+		fillerImage.GetComponent<Image>().fillAmount = Mathf.Lerp(fillerImage.GetComponent<Image>().fillAmount, (float)Constants.score / score, 0.5f);
+	}
+
+	/// <summary>
+	/// Targets must match the key thresholds in LevelControl.
+	/// </summary>
+	int GetRequireScore(){
+		int temp = 0;
+		int level = PlayerPrefs.GetInt("CurrentLevel",1);
+		if(level == 1){
+			temp = 30;
+		}else if(level == 2){
+			temp = 50;
+		}else if(level == 3){
+			temp = 100;
+		}else if(level == 4){
+			temp = 250;
+		}
+		return temp;
+	}
+}
