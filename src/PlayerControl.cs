@@ -179,7 +179,7 @@ public class PlayerControl : MonoBehaviour {
 			// only once.
 			if(temp != null && !temp.isCoinDeath){
 				temp.isCoinDeath = true;
-				Constants.currentPos = col.transform.position;
+				Constants.lastPos = col.transform.position;
 				GetComponent<CoinManager>().isHasCoin = false;
 
 				if(Constants.isHasGhost){
