@@ -317,7 +317,7 @@ public class PlayerControl : MonoBehaviour {
 			CancelInvoke("SavePos9");
 			pos9.Clear();
 			
-		}else if(Constants.totalShadows == 10){
+		}else if(Constants.totalShadows == 9){
 			CancelInvoke("SavePos10");
 			pos10.Clear();
 		}

@@ -12,9 +12,11 @@ public class ProgressbarControl : MonoBehaviour {
 	}
 
 	void Update () {
-		// Fills toward score/target, easing half the distance each frame. When the target is 0
-		// (level 5), the division gives infinity or NaN.
-		fillerImage.GetComponent<Image>().fillAmount = Mathf.Lerp(fillerImage.GetComponent<Image>().fillAmount, (float)Constants.score / score, 0.5f);
+		// Fills toward score/target, easing half the distance each frame. With no target (level 5)
+		// the bar stays as it is.
+		if(score > 0){
+			fillerImage.GetComponent<Image>().fillAmount = Mathf.Lerp(fillerImage.GetComponent<Image>().fillAmount, (float)Constants.score / score, 0.5f);
+		}
 	}
 
 	/// <summary>

@@ -51,4 +51,28 @@ public class GameTests {
 		Assert.Equal(0, body.velocity.x);
 		Assert.Equal("idle", player.spineAnim.state.GetCurrent(0));
 	}
+
+	[Theory, InlineData(1, 15, 0.5f), InlineData(2, 25, 0.5f), InlineData(3, 50, 0.5f), InlineData(4, 125, 0.5f), InlineData(5, 15, 0f)]
+	public void ProgressBarEasesTowardScoreOverTarget(int level, int score, float fill){
+		Play(level);
+		Constants.score = score;
+		Image image = GameObject.Find("Filler").GetComponent<Image>();
+		Run("wait 0.01");
+		Assert.Equal(fill / 2, image.fillAmount, 0.001);
+		Run("wait 0.5");
+		Assert.Equal(fill, image.fillAmount, 0.001);
+	}
+
+	[Fact]
+	public void ShadowsStopAtTenAndTheTenthReplaysThePath(){
+		Play(1);
+		Constants.lastPos = new Vector2(-9, -1.8f);
+		Constants.totalShadows = 10;
+		Constants.totalCoin = 2;
+		Assert.DoesNotContain("Shadows", Run("wait 0.1"));
+		Constants.totalShadows = 9;
+		Run("wait 1.2");
+		Assert.True(GameObject.Find("Shadows10"));
+		Assert.True(Constants.isPauseInstant);
+	}
 }
