@@ -142,9 +142,9 @@ public static class Example {
 	static void Show(GameObject go){
 		Console.WriteLine(go.name + (go.activeInHierarchy ? " active" : " hidden"));
 		foreach(Component c in go.GetComponents<Component>()){
-			foreach(MemberInfo m in c.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)){
-				object value = m is FieldInfo f ? f.GetValue(c) : m is PropertyInfo p ? p.GetValue(c) : m;
-				if(value != m) Console.WriteLine("  " + c.GetType().Name + "." + m.Name + " = " + (value is ICollection queue ? queue.Count + " queued" : value));
+			foreach(MemberInfo m in c.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where(m => m is FieldInfo || m is PropertyInfo)){
+				object value = m is FieldInfo f ? f.GetValue(c) : ((PropertyInfo)m).GetValue(c);
+				Console.WriteLine("  " + c.GetType().Name + "." + m.Name + " = " + (value is ICollection queue ? queue.Count + " queued" : value));
 			}
 		}
 	}
