@@ -58,6 +58,7 @@ namespace UnityEngine {
 		public static Object Load(string name){ return prefabs.GetValueOrDefault(name); }
 		public static GameObject Register(GameObject prefab){
 			GameObject.scene.Remove(prefab);
+			prefab.isPrefab = true;
 			return prefabs[prefab.name] = prefab;
 		}
 	}
@@ -131,6 +132,7 @@ namespace UnityEngine {
 		internal List<Component> components = new List<Component>();
 		public string tag = "Untagged";
 		public Transform transform;
+		internal bool isPrefab;
 		bool active = true;
 
 		public GameObject(string name){
@@ -139,7 +141,7 @@ namespace UnityEngine {
 			scene.Add(this);
 		}
 
-		public bool activeInHierarchy { get { return active && scene.Contains(this); } }
+		public bool activeInHierarchy { get { return active && !destroyed && !isPrefab; } }
 		public void SetActive(bool value){ active = value; Wake(); }
 		public T GetComponent<T>(){ return components.OfType<T>().FirstOrDefault(); }
 		public T[] GetComponents<T>(){ return components.OfType<T>().ToArray(); }
