@@ -19,7 +19,7 @@ public class ShadowsControl : MonoBehaviour {
 	}
 
 	void Update () {
-		if(pos.Count >= lag && state.Count > 0){
+		if(pos.Count >= lag){
 			transform.position = pos.Dequeue();
 			Vector2 velocity = state.Dequeue();
 			if(velocity.x < 0){

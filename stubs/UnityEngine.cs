@@ -146,6 +146,7 @@ namespace UnityEngine {
 		public T GetComponent<T>(){ return components.OfType<T>().FirstOrDefault(); }
 		public T[] GetComponents<T>(){ return components.OfType<T>().ToArray(); }
 		public static GameObject Find(string name){ return scene.LastOrDefault(g => g.name == name); }
+		internal static IEnumerable<T> Live<T>(){ return scene.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()); }
 
 		public T AddComponent<T>() where T : Component, new(){
 			T c = new T { gameObject = this };
@@ -249,21 +250,17 @@ namespace UnityEngine {
 	public static class Physics2D {
 		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-		static IEnumerable<T> Live<T>(){
-			return GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>());
-		}
-
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction){
-			return new RaycastHit2D { collider = Live<Collider2D>().FirstOrDefault(c => c.enabled && c.Touches(origin, new Vector2(0, 0))) };
+			return new RaycastHit2D { collider = GameObject.Live<Collider2D>().FirstOrDefault(c => c.enabled && c.Touches(origin, new Vector2(0, 0))) };
 		}
 
 		internal static void Simulate(){
-			foreach(Rigidbody2D b in Live<Rigidbody2D>()){
+			foreach(Rigidbody2D b in GameObject.Live<Rigidbody2D>()){
 				b.velocity.y -= 9.81f * b.gravityScale * Time.deltaTime;
 				b.transform.position.x += b.velocity.x * Time.deltaTime;
 				b.transform.position.y += b.velocity.y * Time.deltaTime;
 			}
-			List<Collider2D> all = Live<Collider2D>().Where(c => c.enabled).ToList();
+			List<Collider2D> all = GameObject.Live<Collider2D>().Where(c => c.enabled).ToList();
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			for(int i = 0; i < all.Count; i++){
 				for(int j = i + 1; j < all.Count; j++){
@@ -309,7 +306,7 @@ namespace UnityEngine.SceneManagement {
 		public static void Step(){
 			Time.time += Time.deltaTime;
 			var due = MonoBehaviour.routines.Where(r => r.at <= Time.time).ToList();
-			List<MonoBehaviour> live = GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(b => b.enabled).ToList();
+			List<MonoBehaviour> live = GameObject.Live<MonoBehaviour>().Where(b => b.enabled).ToList();
 			foreach(MonoBehaviour b in live.Where(b => !b.started)){
 				b.started = true;
 				b.Call("Start");
