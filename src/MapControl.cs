@@ -22,11 +22,13 @@ public class MapControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The saved level counts as the highest unlocked, so every map up to it loses its mask. For
-	/// example, a saved value of 3 clears mask2 and mask3 and leaves 4 and 5 locked.
+	/// The highest level saved so far counts as unlocked, so every map up to it loses its mask. For
+	/// example, a highest value of 3 clears mask2 and mask3 and leaves 4 and 5 locked. It is kept
+	/// apart from the saved level, which a tap on an earlier map lowers.
 	/// </summary>
 	void UnlockLevel(){
-		maxLevel = PlayerPrefs.GetInt("CurrentLevel",1);
+		maxLevel = Mathf.Max(PlayerPrefs.GetInt("MaxLevel",1), PlayerPrefs.GetInt("CurrentLevel",1));
+		PlayerPrefs.SetInt("MaxLevel",maxLevel);
 		print("current level = " + maxLevel);
 		if(maxLevel > 4){
 			mask2.SetActive(false);

@@ -263,12 +263,16 @@ public class PlayerControl : MonoBehaviour {
 		}
 
 		// Once both run flags are 0, as after a jump, the run animation can start again on the
-		// next move. Until then the player stands idle.
+		// next move. Until then the player stands idle; counterIdle starts idle once on each stop.
 		if(counterLeft == 0 && counterRight == 0 && isCanJump){
-			spineAnim.state.ClearTrack(0);
-			_rigidbody2D.velocity = new Vector3(0,_rigidbody2D.velocity.y,0);			
-			spineAnim.state.AddAnimation(0, idle, true, 0);
-	
+			if(counterIdle == 0){
+				counterIdle = 1;
+				spineAnim.state.ClearTrack(0);
+				_rigidbody2D.velocity = new Vector3(0,_rigidbody2D.velocity.y,0);			
+				spineAnim.state.AddAnimation(0, idle, true, 0);
+			}
+		}else{
+			counterIdle = 0;
 		}
 	}
 

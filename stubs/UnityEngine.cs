@@ -34,6 +34,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public static float Lerp(float a, float b, float t){ return a + (b - a) * Math.Clamp(t, 0, 1); }
+		public static int Max(int a, int b){ return Math.Max(a, b); }
 	}
 
 	public static class Random {

@@ -135,6 +135,8 @@ public class GameTests {
 		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevel", 0));
 		Assert.DoesNotContain("scene", Run("tap Map4", "wait 0.5"));
 		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevel", 0));
+		Run("scene Map", "wait 0.02");
+		Assert.False(GameObject.Find("mask3").activeInHierarchy);
 	}
 
 	[Theory, InlineData("ButtonHome", "Menu"), InlineData("ButtonPlay", "GamePlay"), InlineData("ButtonCharacter", "Character")]
