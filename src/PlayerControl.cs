@@ -47,7 +47,7 @@ public class PlayerControl : MonoBehaviour {
 	public bool isCanJump, isTurnLeft, isTurnRight;
 
 	Rigidbody2D _rigidbody2D;
-	Transform _transfrom;
+	Transform _transform;
 
 	public int counterLeft, counterRight, counterIdle;
 
@@ -59,7 +59,7 @@ public class PlayerControl : MonoBehaviour {
 
 	public GameObject door;
 
-	int testCounter;
+	int counterShadow;
 
 	void Awake(){
 		Time.timeScale = 1;
@@ -111,7 +111,7 @@ public class PlayerControl : MonoBehaviour {
 		door.SetActive(false);
 
 		_rigidbody2D = GetComponent<Rigidbody2D>();
-		_transfrom = GetComponent<Transform>();
+		_transform = GetComponent<Transform>();
 		audioFX = GetComponent<AudioSource>();
 
 		spineAnim.state.SetAnimation(0, idle, true);
@@ -124,25 +124,25 @@ public class PlayerControl : MonoBehaviour {
 		// Screen wrap: crossing either checkpoint while moving outward puts the player at the
 		// other edge. The velocity check stops a player who is moving back inward from being flung
 		// across.
-		if(_transfrom.position.x >= checkpointRight.transform.position.x){
+		if(_transform.position.x >= checkpointRight.transform.position.x){
 			// neu dang di chuyen tu trai qua phải
 			if(_rigidbody2D.velocity.x >= 0){
-				_transfrom.position = new Vector2(-11.2f, transform.position.y);	
+				_transform.position = new Vector2(-11.2f, transform.position.y);	
 			}
 		}
 
-		if(_transfrom.position.x < checkpointLeft.transform.position.x){
+		if(_transform.position.x < checkpointLeft.transform.position.x){
 
 			//neu dang di chuyen từ phải qua trái
 			if(_rigidbody2D.velocity.x < 0){
-				_transfrom.position = new Vector2(11.1f, transform.position.y);
+				_transform.position = new Vector2(11.1f, transform.position.y);
 			}
 		}
 			
 		// A new shadow spawns when the coin count gives remainder 2. For example, with
-		// factorShadow 7 that is at 2, 9, 16 coins. testCounter allows one spawn per count, and a
+		// factorShadow 7 that is at 2, 9, 16 coins. counterShadow allows one spawn per count, and a
 		// coin pickup resets it to 0.
-		if(Constants.totalCoin % factorShadow == 2 && testCounter == 0){
+		if(Constants.totalCoin % factorShadow == 2 && counterShadow == 0){
 			InitShadows();
 
 		}
@@ -192,7 +192,7 @@ public class PlayerControl : MonoBehaviour {
 				Instantiate(Resources.Load("Diem"),col.transform.position,Quaternion.identity);
 				Destroy(col.gameObject);
 				audioFX.PlayOneShot(getCoin,1f);	
-				testCounter = 0;
+				counterShadow = 0;
 			}
 		}else if(col.CompareTag("pandora_box")){
 			audioFX.PlayOneShot(getItem,1f);
@@ -378,7 +378,7 @@ public class PlayerControl : MonoBehaviour {
 			}
 			InvokeRepeating(invokeName,0,0.01f);
 
-			testCounter++;
+			counterShadow++;
 
 		}	
 	}
@@ -445,52 +445,52 @@ public class PlayerControl : MonoBehaviour {
 
 
 	public void SavePos1(){
-		pos1.Enqueue(_transfrom.position);
+		pos1.Enqueue(_transform.position);
 		state1.Enqueue(_rigidbody2D.velocity);
 
 	}
 	public void SavePos2(){
-		pos2.Enqueue(_transfrom.position);
+		pos2.Enqueue(_transform.position);
 		state2.Enqueue(_rigidbody2D.velocity);
 		
 	}
 	public void SavePos3(){
-		pos3.Enqueue(_transfrom.position);
+		pos3.Enqueue(_transform.position);
 		state3.Enqueue(_rigidbody2D.velocity);
 		
 	}
 	public void SavePos4(){
-		pos4.Enqueue(_transfrom.position);
+		pos4.Enqueue(_transform.position);
 		state4.Enqueue(_rigidbody2D.velocity);
 		
 	}
 	public void SavePos5(){
-		pos5.Enqueue(_transfrom.position);
+		pos5.Enqueue(_transform.position);
 		state5.Enqueue(_rigidbody2D.velocity);
 		
 	}
 	public void SavePos6(){
-		pos6.Enqueue(_transfrom.position);
+		pos6.Enqueue(_transform.position);
 		state6.Enqueue(_rigidbody2D.velocity);
 		
 	}
 	public void SavePos7(){
-		pos7.Enqueue(_transfrom.position);
+		pos7.Enqueue(_transform.position);
 		state7.Enqueue(_rigidbody2D.velocity);
 		
 	}
 	public void SavePos8(){
-		pos8.Enqueue(_transfrom.position);
+		pos8.Enqueue(_transform.position);
 		state8.Enqueue(_rigidbody2D.velocity);
 		
 	}
 	public void SavePos9(){
-		pos9.Enqueue(_transfrom.position);
+		pos9.Enqueue(_transform.position);
 		state9.Enqueue(_rigidbody2D.velocity);
 		
 	}
 	public void SavePos10(){
-		pos10.Enqueue(_transfrom.position);
+		pos10.Enqueue(_transform.position);
 		state10.Enqueue(_rigidbody2D.velocity);
 		
 	}
