@@ -5,17 +5,17 @@ public class ProgressbarControl : MonoBehaviour {
 
 	public Image fillerImage;
 
-	int score;
+	int requireScore;
 
 	void Start(){
-			score = GetRequireScore();
+			requireScore = GetRequireScore();
 	}
 
 	void Update () {
 		// Fills toward score/target, easing half the distance each frame. With no target (level 5)
 		// the bar stays as it is.
-		if(score > 0){
-			fillerImage.GetComponent<Image>().fillAmount = Mathf.Lerp(fillerImage.GetComponent<Image>().fillAmount, (float)Constants.score / score, 0.5f);
+		if(requireScore > 0){
+			fillerImage.GetComponent<Image>().fillAmount = Mathf.Lerp(fillerImage.GetComponent<Image>().fillAmount, (float)Constants.score / requireScore, 0.5f);
 		}
 	}
 
